@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// The circuits are grouped by venue in StageType order, and the part before the double underscore
+/// is that StageType name. Implicit values run 0 to 40.
+/// </summary>
+public enum CircuitType
+{
+    NUEVE_DE_JULIO__CON_CHICANA,
+    NUEVE_DE_JULIO__SIN_CHICANA,
+    BALCARCE__CON_CHICANA,
+    BALCARCE__SIN_CHICANA,
+    BUENOS_AIRES__7,
+    BUENOS_AIRES__8,
+    BUENOS_AIRES__9,
+    BUENOS_AIRES__12_SIN_CHICANA,
+    COMODORO__1,
+    JUNIN__1,
+    LA_PAMPA__CORTO,
+    LA_PAMPA__TC,
+    LA_PLATA__CON_CHICANA,
+    LA_PLATA__SIN_CHICANA,
+    MAR_DE_AJO__CORTO,
+    MAR_DE_AJO__LARGO,
+    NEUQUEN__1,
+    OLAVARRIA__CORTO,
+    OLAVARRIA__LARGO,
+    OLAVARRIA__TC,
+    PARANA__CORTO,
+    PARANA__LARGO,
+    POSADAS__1,
+    RAFAELA__CON_4_CHICANAS,
+    RAFAELA__CORTO,
+    RAFAELA__OVALO,
+    RAFAELA__TC,
+    RIO_CUARTO__LARGO,
+    RIO_CUARTO__TN,
+    RIO_GALLEGOS__CORTO,
+    RIO_GALLEGOS__LARGO,
+    RIO_GALLEGOS__TC,
+    SALTA__CORTO,
+    SALTA__LARGO,
+    SAN_LUIS__CORTO,
+    SAN_LUIS__LARGO,
+    SAN_LUIS__TC,
+    SAN_MARTIN__1,
+    SANTIAGO__1,
+    SANTIAGO__2,
+    TRELEW__1,
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class RandomEngine : MonoBehaviour {
+
+	public float PowerKwRange = 50f;
+
+	public void Aply(int i) {
+
+		// The range is split into 12 bands; with the default 50 each band is about 4.17 kW, and
+		// band i removes a random amount within [i*band, (i+1)*band).
+		float power = PowerKwRange / 12f;
+
+		RacingGameKit.RGKCar.RGKCar_Setup csetup = this.GetComponent<RacingGameKit.RGKCar.RGKCar_Setup>();
+
+		// The band size comes from the current PowerKwRange, which is then replaced by the new
+		// engine power, so a second call uses a different band size.
+		PowerKwRange = csetup.EngineData.EngineMaxPowerKw - Random.Range(power * i, power * i + power);
+
+		csetup.EngineData.EngineMaxPowerKw = PowerKwRange;
+	}
+}

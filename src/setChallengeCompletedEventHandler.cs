@@ -1,0 +1,5 @@
+using System.Web.Services;
+using System.Xml.Serialization;
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "0.0.0.0")]
+public delegate void setChallengeCompletedEventHandler(object sender, setChallengeCompletedEventArgs e);
