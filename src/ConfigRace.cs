@@ -57,7 +57,7 @@ public class ConfigRace : MonoBehaviour
             {
 
                 // The player's own chassis is excluded, so no rival uses it.
-                if (skin.enable && skin.category == SkinCategory.Cars && skin.id != GameManager.Player.ChasisId)
+                if (skin.enable && skin.category == GameManager.Player.CategoryType && skin.id != GameManager.Player.ChasisId)
                 {
                     skins.Add(skin);
                 }

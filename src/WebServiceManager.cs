@@ -34,7 +34,15 @@ public class WebServiceManager : SoapHttpClientProtocol
 
     public WebServiceManager()
     {
-        this.Url = "http://games.example:8080/tc15WS/TC15RacingWS";
+        string urlSetting = System.Configuration.ConfigurationSettings.AppSettings["WebServiceManager"];
+        if ((urlSetting != null))
+        {
+            this.Url = urlSetting;
+        }
+        else
+        {
+            this.Url = "http://games.example:8080/tc15WS/TC15RacingWS";
+        }
     }
 
     public event getDataCompletedEventHandler getDataCompleted;

@@ -3,3 +3,25 @@ using System.Xml.Serialization;
 
 [System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "0.0.0.0")]
 public delegate void getEventsCompletedEventHandler(object sender, getEventsCompletedEventArgs e);
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "0.0.0.0")]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+public partial class getEventsCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
+{
+    private object[] results;
+
+    internal getEventsCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState)
+    {
+        this.results = results;
+    }
+
+    public string Result
+    {
+        get
+        {
+            this.RaiseExceptionIfNecessary();
+            return ((string)(this.results[0]));
+        }
+    }
+}

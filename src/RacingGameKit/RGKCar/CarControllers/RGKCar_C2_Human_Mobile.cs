@@ -179,7 +179,7 @@ namespace RacingGameKit.RGKCar.CarControllers
         steerInput = InputManager.Input.Wheel;
       }
 
-      else if (InputManager.Configuration.SteerInputControl == SteerInputType.TILT)
+      else if (InputManager.Configuration.SteerInputControl == SteerInputType.ACC)
       {
         if (!UseCurve)
         {

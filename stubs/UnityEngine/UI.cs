@@ -1,0 +1,180 @@
+// Stand-in for Unity's UI (UnityEngine.UI) and events (UnityEngine.Events): the widgets keep their
+// values and fire their events as Unity's do; nothing is drawn. Persistent listeners are the ones a
+// scene wires: the host adds them with AddPersistentListener.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public enum UnityEventCallState { Off, EditorAndRuntime, RuntimeOnly }
+
+    public abstract class UnityEventBase
+    {
+        internal List<Delegate> persistent = new List<Delegate>();
+        internal List<UnityEventCallState> states = new List<UnityEventCallState>();
+        internal List<Delegate> runtime = new List<Delegate>();
+
+        public int GetPersistentEventCount() { return persistent.Count; }
+        public void SetPersistentListenerState(int index, UnityEventCallState state) { states[index] = state; }
+        public Object GetPersistentTarget(int index) { return persistent[index].Target as Object; }
+        public string GetPersistentMethodName(int index) { return persistent[index].Method.Name; }
+        public void RemoveAllListeners() { runtime.Clear(); }
+        internal void AddPersistent(Delegate call) { persistent.Add(call); states.Add(UnityEventCallState.RuntimeOnly); }
+
+        protected void InvokeAll(params object[] args)
+        {
+            for (int i = 0; i < persistent.Count; i++)
+                if (states[i] != UnityEventCallState.Off) persistent[i].DynamicInvoke(args);
+            foreach (Delegate d in runtime.ToArray()) d.DynamicInvoke(args);
+        }
+
+        /// <summary>For Instantiate: listeners on objects inside the cloned hierarchy move to their clones.</summary>
+        internal UnityEventBase CloneFor(Dictionary<object, object> map)
+        {
+            UnityEventBase copy = (UnityEventBase)MemberwiseClone();
+            copy.persistent = persistent.Select(d => Rebind(d, map)).ToList();
+            copy.states = new List<UnityEventCallState>(states);
+            copy.runtime = new List<Delegate>();
+            return copy;
+        }
+        static Delegate Rebind(Delegate d, Dictionary<object, object> map)
+        {
+            object target;
+            return d.Target != null && map.TryGetValue(d.Target, out target) ? Delegate.CreateDelegate(d.GetType(), target, d.Method) : d;
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { runtime.Add(call); }
+        public void RemoveListener(UnityAction call) { runtime.Remove(call); }
+        public void AddPersistentListener(UnityAction call) { AddPersistent(call); }
+        public void Invoke() { InvokeAll(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { runtime.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { runtime.Remove(call); }
+        public void AddPersistentListener(UnityAction<T0> call) { AddPersistent(call); }
+        public void Invoke(T0 arg0) { InvokeAll(arg0); }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+
+    public class UIBehaviour : MonoBehaviour { }
+
+    public class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public Material material;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+
+    public class Image : Graphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public Sprite sprite, overrideSprite;
+        public float fillAmount = 1;
+        public Type type;
+        public bool preserveAspect;
+    }
+
+    public class RawImage : Graphic
+    {
+        public Texture texture;
+        public Rect uvRect = new Rect(0, 0, 1, 1);
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public Graphic targetGraphic;
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        /// <summary>What a click does: the listeners run when the button is interactable and active.</summary>
+        public void Click() { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
+    }
+
+    public class ToggleGroup : UIBehaviour { public bool allowSwitchOff; }
+
+    public class Toggle : Selectable
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group;
+        public Graphic graphic;
+        bool on;
+        /// <summary>Setting a new value fires onValueChanged.</summary>
+        public bool isOn
+        {
+            get { return on; }
+            set { if (on == value) return; on = value; onValueChanged.Invoke(value); }
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float minValue = 0, maxValue = 1;
+        public bool wholeNumbers;
+        float current;
+        /// <summary>Setting a new value, clamped to the range, fires onValueChanged.</summary>
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                if (wholeNumbers) v = Mathf.Round(v);
+                if (v == current) return;
+                current = v; onValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        [Serializable] public class SubmitEvent : UnityEvent<string> { }
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        public string text = "";
+        public int characterLimit;
+        public Text textComponent;
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public RectTransform content;
+        public bool horizontal = true, vertical = true;
+        public Vector2 normalizedPosition;
+    }
+}
+
+namespace UnityEngine
+{
+    public class CanvasGroup : Component
+    {
+        public float alpha = 1;
+        public bool interactable = true, blocksRaycasts = true;
+    }
+}
