@@ -32,6 +32,8 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Input.Reset();
             AudioListener.pause = false; AudioListener.volume = 1;
+            GUI.color = Color.white; GUI.depth = 0;
+            LightmapSettings.lightmaps = new LightmapData[0];
             Application.persistentDataPath = persistentDataPath;
             RequestedScene = null; LastAsyncOperation = null; QuitRequested = false; OpenedUrl = null;
             SceneRequested = null;
