@@ -17,18 +17,21 @@ namespace UnityEngine.Events
         internal List<Delegate> persistent = new List<Delegate>();
         internal List<UnityEventCallState> states = new List<UnityEventCallState>();
         internal List<Delegate> runtime = new List<Delegate>();
+        /// <summary>A persistent call's fixed argument (an object, int, string...), as the scene sets it; null: the event's own.</summary>
+        internal List<object[]> fixedArgs = new List<object[]>();
 
         public int GetPersistentEventCount() { return persistent.Count; }
         public void SetPersistentListenerState(int index, UnityEventCallState state) { states[index] = state; }
         public Object GetPersistentTarget(int index) { return persistent[index].Target as Object; }
         public string GetPersistentMethodName(int index) { return persistent[index].Method.Name; }
         public void RemoveAllListeners() { runtime.Clear(); }
-        internal void AddPersistent(Delegate call) { persistent.Add(call); states.Add(UnityEventCallState.RuntimeOnly); }
+        internal void AddPersistent(Delegate call, object[] fixedArg = null) { persistent.Add(call); fixedArgs.Add(fixedArg); states.Add(UnityEventCallState.RuntimeOnly); }
+        public void AddPersistentListener<A>(UnityAction<A> call, A argument) { AddPersistent(call, new object[] { argument }); }
 
         protected void InvokeAll(params object[] args)
         {
             for (int i = 0; i < persistent.Count; i++)
-                if (states[i] != UnityEventCallState.Off) persistent[i].DynamicInvoke(args);
+                if (states[i] != UnityEventCallState.Off) persistent[i].DynamicInvoke(fixedArgs[i] ?? args);
             foreach (Delegate d in runtime.ToArray()) d.DynamicInvoke(args);
         }
 
@@ -38,6 +41,7 @@ namespace UnityEngine.Events
             UnityEventBase copy = (UnityEventBase)MemberwiseClone();
             copy.persistent = persistent.Select(d => Rebind(d, map)).ToList();
             copy.states = new List<UnityEventCallState>(states);
+            copy.fixedArgs = fixedArgs.Select(a => a == null ? null : a.Select(x => Cloner.Remap(x, map)).ToArray()).ToList();
             copy.runtime = new List<Delegate>();
             return copy;
         }
@@ -63,6 +67,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) { runtime.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { runtime.Remove(call); }
         public void AddPersistentListener(UnityAction<T0> call) { AddPersistent(call); }
+        public void AddPersistentListener(UnityAction call) { AddPersistent(call, new object[0]); }
         public void Invoke(T0 arg0) { InvokeAll(arg0); }
     }
 }
