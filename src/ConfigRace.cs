@@ -72,7 +72,7 @@ public class ConfigRace : MonoBehaviour
                 skins.RemoveAt(rando);
             }
 
-            raceManager.racers.Add(new Racer(Skin.FindSkin("tc-chevrolet-12"), 12, true));
+            raceManager.racers.Add(new Racer(Skin.FindSkin(GameManager.Player.ChasisId), 12, true));
         }
         else
         {
@@ -134,6 +134,7 @@ public class ConfigRace : MonoBehaviour
         if (raceManager != null)
         {
             raceManager.StartCountdown();
+            HudManager.Active = true;
         }
 
         racingRadioManager.SetRacingRadio(raceManager.Waypoints);

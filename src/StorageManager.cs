@@ -247,8 +247,7 @@ public class StorageManager
 		ES2.Save(GameManager.Player.Consumible4, folder + userDataFile + "?tag=consumible4", settings);
 		ES2.Save(GameManager.Player.Consumible5, folder + userDataFile + "?tag=consumible5", settings);
 
-		// An empty Consumible6 list is saved as an empty string, which loads back as a list
-		// holding one empty entry.
+		// An empty Consumible6 list is saved as an empty string, which loads back as an empty list.
 		string consumible6Aux = string.Empty;
 		foreach (string consumible6 in GameManager.Player.Consumible6) {
 			consumible6Aux += consumible6 + "|";
@@ -307,6 +306,7 @@ public class StorageManager
 		LevelInfo levelIn = GameManager.Player.GetLevelInfo(finishedLevels + 1);
 		while (levelIn.IsComplete) {
 			finishedLevels++;
+			if (finishedLevels == GameManager.Player.LevelsInfo.Length) break;
 			levelIn = GameManager.Player.GetLevelInfo(finishedLevels + 1);
 		}
 
@@ -341,7 +341,8 @@ public class StorageManager
 		string consumible6Aux = ES2.Load<string>(folder + userDataFile + "?tag=consumible6", settings);
 		GameManager.Player.Consumible6 = new List<string>(); 
 		foreach (string consumible6Text in consumible6Aux.Split(new char[] { '|' })) {
-			GameManager.Player.Consumible6.Add(consumible6Text);
+			if (consumible6Text != string.Empty)
+				GameManager.Player.Consumible6.Add(consumible6Text);
 		}
 
 		GameManager.Player.LastMessage = ES2.Load<int>(folder + userDataFile + "?tag=lastMessage", settings);

@@ -41,9 +41,6 @@ namespace RacingGameKit.RGKCar.CarControllers
 		public override void Update () 
 		{ 
 
-			if (!RaceManager.IsRaceStarted)
-				return;
-
         ThrottlePressed = Input.GetAxisRaw(ControlsThrottleBinding) > 0 ? true : false;
         BrakePressed = Input.GetAxisRaw(ControlsBrakeBinding) > 0 ? true : false;
 
