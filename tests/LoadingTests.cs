@@ -12,7 +12,7 @@ public class LoadingTests : GameTest
 {
     LoadingManager loading;
 
-    /// <summary>The server stand-in at the service's address (app settings read empty once a service client is made, under Mono).</summary>
+    /// <summary>The server stand-in at the address the game reads from its settings.</summary>
     static Server StartServer(string packages) { return new Server(new WebServiceManager().Url, packages).Start(); }
 
     /// <summary>The "1 Loading" scene as it is held (see example/); the texts it shows until it asks for a scene or drops the error panel.</summary>

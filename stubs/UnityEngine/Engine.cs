@@ -12,61 +12,43 @@ using System.Threading;
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 
     public static class Time
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float timeScale = 1;
-        public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt; unscaledTime += dt;
+            unscaledTime += dt;
             deltaTime = dt * timeScale; time += deltaTime;
             frameCount++;
         }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1; frameCount = 0; }
+        internal static void Reset() { time = deltaTime = unscaledTime = 0; timeScale = 1; frameCount = 0; }
     }
 
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static int GetInt(string key, int defaultValue = 0) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
-    public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer, WindowsPlayer, LinuxPlayer }
 
     public static class Application
     {
         public static int loadedLevel { get; internal set; }
         public static string loadedLevelName { get; internal set; }
         public static string persistentDataPath { get; internal set; }
-        public static string dataPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static void LoadLevel(string name) { Host.Request(name); }
         public static void LoadLevel(int index) { Host.Request(SceneName(index)); }
         public static AsyncOperation LoadLevelAsync(string name) { return Host.LastAsyncOperation = new AsyncOperation(name); }
@@ -91,7 +73,6 @@ namespace UnityEngine
             set { allow = value; if (value) Host.Request(scene); }
         }
         public bool isDone { get { return allow; } }
-        public float progress { get { return allow ? 1 : 0.9f; } }
     }
 
     public class TextAsset : Object
@@ -112,7 +93,6 @@ namespace UnityEngine
             if (file == null) return null;
             return new TextAsset { name = Path.GetFileNameWithoutExtension(file), bytes = File.ReadAllBytes(file) };
         }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
     /// <summary>A real HTTP download on a background thread, polled by the game.</summary>
@@ -148,20 +128,17 @@ namespace UnityEngine
             catch (Exception e) { failure = e.Message; }
             finished = true;
         }
-        public string url { get { return address; } }
         public bool isDone { get { return finished; } }
         public float progress { get { return finished ? 1 : total > 0 ? (float)Interlocked.Read(ref received) / total : 0; } }
         public string error { get { return finished ? failure : null; } }
         public byte[] bytes { get { return finished ? data ?? new byte[0] : new byte[0]; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-        public Texture2D texture { get { return new Texture2D(2, 2); } }
         public void Dispose() { }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
 
@@ -172,10 +149,8 @@ namespace UnityEngine
         public static readonly HashSet<string> buttonsDown = new HashSet<string>();
         public static Vector3 acceleration;
         public static bool multiTouchEnabled;
-        public static float GetAxis(string name) { return GetAxisRaw(name); }
         public static float GetAxisRaw(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }
         public static bool GetButtonDown(string name) { return buttonsDown.Contains(name); }
-        public static bool GetButton(string name) { return buttonsDown.Contains(name); }
         internal static void Reset() { axes.Clear(); buttonsDown.Clear(); acceleration = Vector3.zero; multiTouchEnabled = false; }
     }
 
@@ -195,53 +170,38 @@ namespace UnityEngine
         public static float volume = 1;
     }
 
-    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public float volume = 1, pitch = 1;
-        public bool loop, mute;
         /// <summary>How many times Play was called: the stand-in plays no sound.</summary>
         public int playCount;
-        public bool isPlaying { get; private set; }
-        public void Play() { playCount++; isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
+        public void Play() { playCount++; }
     }
 
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
     }
     public class BoxCollider : Collider { }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1, drag;
-        public bool isKinematic;
     }
 
     /// <summary>No physics world: nothing is ever hit.</summary>
     public static class Physics
     {
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { hit = new RaycastHit(); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { hit = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { hit = new RaycastHit(); return false; }
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance) { hit = new RaycastHit(); return false; }
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float maxDistance = Mathf.Infinity) { hit = new RaycastHit(); return false; }
     }
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60;
         /// <summary>The first active enabled camera tagged "MainCamera".</summary>
         public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); } }
     }
 
-    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
     /// <summary>Immediate-mode GUI: the colour and depth are kept, drawing does nothing.</summary>
     public static class GUI
@@ -249,18 +209,15 @@ namespace UnityEngine
         public static Color color = Color.white;
         public static int depth;
         public static void DrawTexture(Rect position, Texture image) { }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
         public static void Label(Rect position, string text) { }
     }
 
     public enum TextureFormat { Alpha8, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public TextureWrapMode wrapMode;
     }
 
     /// <summary>A texture whose pixels are kept in memory.</summary>
@@ -292,7 +249,6 @@ namespace UnityEngine
             return Color.Lerp(Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), fx), Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), fx), fy);
         }
         public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-        public void Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; }
         public void Apply() { }
     }
 
@@ -306,7 +262,7 @@ namespace UnityEngine
         }
     }
 
-    public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
+    public class Shader : Object { }
 
     public class Material : Object
     {
@@ -318,7 +274,6 @@ namespace UnityEngine
         public Material(Material source) { mainTexture = source.mainTexture; color = source.color; shader = source.shader; name = source.name; }
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public void SetColor(string propertyName, Color value) { colors[propertyName] = value; if (propertyName == "_Color") color = value; }
-        public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : propertyName == "_Color" ? color : Color.black; }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
         public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
         public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
@@ -329,7 +284,6 @@ namespace UnityEngine
         Material instance;
         public bool enabled = true;
         public Material sharedMaterial;
-        public Material[] sharedMaterials = new Material[0];
         /// <summary>As in Unity, the first read makes the renderer its own copy of the shared material.</summary>
         public Material material
         {
@@ -340,8 +294,6 @@ namespace UnityEngine
             }
             set { instance = value; sharedMaterial = value; }
         }
-        public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
-        public int lightmapIndex = -1;
     }
     public class MeshRenderer : Renderer { }
 
@@ -351,9 +303,6 @@ namespace UnityEngine
         public int[] triangles = new int[0];
         public Vector2[] uv = new Vector2[0];
         public int vertexCount { get { return vertices.Length; } }
-        public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; }
         /// <summary>Joins the meshes into this one, each moved by its matrix.</summary>
         public void CombineMeshes(CombineInstance[] combine)
         {
@@ -374,7 +323,6 @@ namespace UnityEngine
     {
         public Mesh mesh;
         public Matrix4x4 transform;
-        public int subMeshIndex;
     }
 
     public class MeshFilter : Component
@@ -386,8 +334,6 @@ namespace UnityEngine
     public class LightmapData
     {
         public Texture2D lightmapFar, lightmapNear;
-        public Texture2D lightmapColor { get { return lightmapFar; } set { lightmapFar = value; } }
-        public Texture2D lightmapDir { get { return lightmapNear; } set { lightmapNear = value; } }
     }
 
     public static class LightmapSettings { public static LightmapData[] lightmaps = new LightmapData[0]; }

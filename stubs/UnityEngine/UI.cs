@@ -22,9 +22,6 @@ namespace UnityEngine.Events
 
         public int GetPersistentEventCount() { return persistent.Count; }
         public void SetPersistentListenerState(int index, UnityEventCallState state) { states[index] = state; }
-        public Object GetPersistentTarget(int index) { return persistent[index].Target as Object; }
-        public string GetPersistentMethodName(int index) { return persistent[index].Method.Name; }
-        public void RemoveAllListeners() { runtime.Clear(); }
         internal void AddPersistent(Delegate call, object[] fixedArg = null) { persistent.Add(call); fixedArgs.Add(fixedArg); states.Add(UnityEventCallState.RuntimeOnly); }
         public void AddPersistentListener<A>(UnityAction<A> call, A argument) { AddPersistent(call, new object[] { argument }); }
 
@@ -56,7 +53,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { runtime.Add(call); }
-        public void RemoveListener(UnityAction call) { runtime.Remove(call); }
         public void AddPersistentListener(UnityAction call) { AddPersistent(call); }
         public void Invoke() { InvokeAll(); }
     }
@@ -65,7 +61,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { runtime.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { runtime.Remove(call); }
         public void AddPersistentListener(UnityAction<T0> call) { AddPersistent(call); }
         public void AddPersistentListener(UnityAction call) { AddPersistent(call, new object[0]); }
         public void Invoke(T0 arg0) { InvokeAll(arg0); }
@@ -81,35 +76,27 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public Material material;
     }
 
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public Sprite sprite, overrideSprite;
+        public Sprite sprite;
         public float fillAmount = 1;
-        public Type type;
-        public bool preserveAspect;
     }
 
     public class RawImage : Graphic
     {
         public Texture texture;
-        public Rect uvRect = new Rect(0, 0, 1, 1);
     }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
     }
 
     public class Button : Selectable
@@ -120,14 +107,10 @@ namespace UnityEngine.UI
         public void Click() { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
     }
 
-    public class ToggleGroup : UIBehaviour { public bool allowSwitchOff; }
-
     public class Toggle : Selectable
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public ToggleGroup group;
-        public Graphic graphic;
         bool on;
         /// <summary>Setting a new value fires onValueChanged.</summary>
         public bool isOn
@@ -142,7 +125,6 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue = 0, maxValue = 1;
-        public bool wholeNumbers;
         float current;
         /// <summary>Setting a new value, clamped to the range, fires onValueChanged.</summary>
         public float value
@@ -151,7 +133,6 @@ namespace UnityEngine.UI
             set
             {
                 float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
                 if (v == current) return;
                 current = v; onValueChanged.Invoke(v);
             }
@@ -160,18 +141,12 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public string text = "";
-        public int characterLimit;
-        public Text textComponent;
     }
 
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content;
-        public bool horizontal = true, vertical = true;
-        public Vector2 normalizedPosition;
     }
 }
 
@@ -180,6 +155,5 @@ namespace UnityEngine
     public class CanvasGroup : Component
     {
         public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
     }
 }
