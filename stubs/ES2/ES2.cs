@@ -34,7 +34,6 @@ public static class ES2
     class Entry { public string Name, Type, Mode, Data; }
 
     // ---- values -------------------------------------------------------------------------------
-    public static void Save<T>(T value, string path) { Save(value, path, null); }
 
     public static void Save<T>(T value, string path, ES2Settings settings)
     {
@@ -56,7 +55,6 @@ public static class ES2
         }
     }
 
-    public static T Load<T>(string path) { return Load<T>(path, null); }
 
     /// <summary>Throws when the file or tag is missing, the type differs or the password is wrong.</summary>
     public static T Load<T>(string path, ES2Settings settings)

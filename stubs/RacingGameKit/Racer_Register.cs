@@ -11,11 +11,9 @@ namespace RacingGameKit
         /// <summary>The game's racer this entry was registered for.</summary>
         public Racer Racer;
         public bool IsPlayer;
-        public int RacerLap;
         public List<float> RacerLapTimes = new List<float>();
         /// <summary>0 until a lap has been timed.</summary>
         public float RacerBestTime;
-        public float RacerTotalTime;
         public int RacerStanding;
         public bool RacerWrongWay;
         public bool IsRacerFinished;
