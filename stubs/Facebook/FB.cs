@@ -9,7 +9,7 @@ using Facebook.MiniJSON;
 
 namespace Facebook
 {
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET, POST }
 }
 
 public delegate void FacebookDelegate(FBResult result);
@@ -117,7 +117,7 @@ public static class FB
             { "description", linkDescription }, { "link", link }, { "picture", picture } })));
     }
 
-    /// <summary>Graph calls: "/me" and "/me/friends" ({"data":[{"id":..,"name":..}]}).</summary>
+    /// <summary>Graph calls: "/me/friends" ({"data":[{"id":..,"name":..}]}).</summary>
     public static void API(string query, HttpMethod method, FacebookDelegate callback = null, Dictionary<string, string> formData = null)
     {
         if (!IsLoggedIn)
@@ -133,10 +133,6 @@ public static class FB
             foreach (var friend in HostFriends)
                 data.Add(new Dictionary<string, object> { { "id", friend.Id }, { "name", friend.Name } });
             Answer(callback, new FBResult(Json.Serialize(new Dictionary<string, object> { { "data", data } })));
-        }
-        else if (method == HttpMethod.GET && string.Equals(path, "/me", StringComparison.OrdinalIgnoreCase))
-        {
-            Answer(callback, new FBResult(Json.Serialize(new Dictionary<string, object> { { "id", UserId } })));
         }
         else
         {

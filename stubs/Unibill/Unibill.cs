@@ -12,31 +12,20 @@ namespace Unibill
 {
     public enum UnibillState { SUCCESS, SUCCESS_WITH_ERRORS, CRITICAL_ERROR }
 
-    public enum PurchaseType { Consumable, NonConsumable, Subscription }
-
     /// <summary>One item of the inventory.</summary>
     public class PurchasableItem
     {
         public string Id { get; set; }
         public string name { get; set; }
-        public string description { get; set; }
         public string localizedPriceString { get; set; }
-        public PurchaseType PurchaseType { get; set; }
-
-        public override string ToString() { return Id; }
     }
 
     /// <summary>A completed purchase.</summary>
     public class PurchaseEvent
     {
-        public PurchaseEvent(PurchasableItem item, string receipt)
-        {
-            PurchasedItem = item;
-            Receipt = receipt;
-        }
+        public PurchaseEvent(PurchasableItem item) { PurchasedItem = item; }
 
         public PurchasableItem PurchasedItem { get; private set; }
-        public string Receipt { get; private set; }
     }
 
     public static class Unibiller
@@ -56,14 +45,11 @@ namespace Unibill
         /// <summary>For tests: the item of the last initiatePurchase (null before any).</summary>
         public static PurchasableItem LastPurchaseAttempt { get; private set; }
 
-        public static UnibillState State { get; private set; }
-
         /// <summary>Reads the inventory and raises onBillerReady.</summary>
         public static void Initialise()
         {
             items = LoadInventory();
-            State = items.Length > 0 ? UnibillState.SUCCESS : UnibillState.CRITICAL_ERROR;
-            if (onBillerReady != null) onBillerReady(State);
+            if (onBillerReady != null) onBillerReady(items.Length > 0 ? UnibillState.SUCCESS : UnibillState.CRITICAL_ERROR);
         }
 
         public static PurchasableItem[] AllPurchasableItems
@@ -83,7 +69,7 @@ namespace Unibill
         }
 
         /// <summary>Unpaid: the purchase always fails.</summary>
-        public static void initiatePurchase(PurchasableItem item, string developerPayload = "")
+        public static void initiatePurchase(PurchasableItem item)
         {
             if (item == null)
             {
@@ -94,23 +80,12 @@ namespace Unibill
             if (onPurchaseFailed != null) onPurchaseFailed(item);
         }
 
-        public static void initiatePurchase(string id, string developerPayload = "")
-        {
-            initiatePurchase(GetPurchasableItemById(id), developerPayload);
-        }
-
-        /// <summary>Nothing was ever bought: reports success with nothing restored.</summary>
-        public static void restoreTransactions()
-        {
-            if (onTransactionsRestored != null) onTransactionsRestored(true);
-        }
-
         /// <summary>For tests: raises onPurchaseCompleteEvent for the item with this id.</summary>
         public static void CompletePurchaseForTest(string id)
         {
             PurchasableItem item = GetPurchasableItemById(id);
             if (item == null) throw new ArgumentException("No purchasable item " + id, "id");
-            if (onPurchaseCompleteEvent != null) onPurchaseCompleteEvent(new PurchaseEvent(item, "test-receipt-" + id));
+            if (onPurchaseCompleteEvent != null) onPurchaseCompleteEvent(new PurchaseEvent(item));
         }
 
         /// <summary>For tests: removes every listener and forgets the inventory and the last attempt.</summary>
@@ -127,7 +102,6 @@ namespace Unibill
             onDownloadCompletedEventString = null;
             items = null;
             LastPurchaseAttempt = null;
-            State = UnibillState.SUCCESS;
         }
 
         static PurchasableItem[] LoadInventory()
@@ -138,14 +112,10 @@ namespace Unibill
             var root = JObject.Parse(asset.text);
             foreach (JToken entry in (JArray)root["purchasableItems"] ?? new JArray())
             {
-                PurchaseType type;
-                if (!Enum.TryParse((string)entry["purchaseType"] ?? "", out type)) type = PurchaseType.Consumable;
                 list.Add(new PurchasableItem {
                     Id = (string)entry["id"],
                     name = (string)entry["name"] ?? (string)entry["id"],
-                    description = (string)entry["description"] ?? string.Empty,
-                    localizedPriceString = (string)entry["localizedPriceString"] ?? string.Empty,
-                    PurchaseType = type });
+                    localizedPriceString = (string)entry["localizedPriceString"] ?? string.Empty });
             }
             return list.ToArray();
         }
