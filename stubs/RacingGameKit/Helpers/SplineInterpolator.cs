@@ -1,12 +1,12 @@
 // Stand-in for the racing asset's spline helper (RacingGameKit.Helpers.SplineInterpolator, eWrapMode):
 // Hermite interpolation with Catmull-Rom tangents through timed points; SetAutoCloseMode joins
-// the last point back to the first. While enabled after StartInterpolation, it moves its object along.
+// the last point back to the first. Points are read with GetHermiteAtTime; nothing is moved.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace RacingGameKit.Helpers
 {
-    public enum eWrapMode { ONCE, LOOP }
+    public enum eWrapMode { ONCE }
 
     public delegate void OnEndCallback();
 
@@ -16,15 +16,11 @@ namespace RacingGameKit.Helpers
         readonly List<Quaternion> rotations = new List<Quaternion>();
         readonly List<float> times = new List<float>();
         bool closed;
-        bool running;
-        float currentTime;
-        eWrapMode wrapMode;
-        OnEndCallback onEnd;
 
         public void Reset()
         {
             points.Clear(); rotations.Clear(); times.Clear();
-            closed = false; running = false; currentTime = 0;
+            closed = false;
         }
 
         /// <summary>Adds a point reached at the given time; easeInOut is kept by the asset for its easing and unused here.</summary>
@@ -41,35 +37,14 @@ namespace RacingGameKit.Helpers
             AddPoint(points[0], rotations[0], joiningPointTime, Vector2.zero);
         }
 
-        public void StartInterpolation(OnEndCallback endCallback, bool bRotations, eWrapMode mode)
-        {
-            onEnd = endCallback; wrapMode = mode; currentTime = 0; running = true;
-        }
-
-        void Update()
-        {
-            if (!running || points.Count == 0) return;
-            currentTime += Time.deltaTime;
-            float end = times[times.Count - 1];
-            if (wrapMode == eWrapMode.ONCE && currentTime >= end)
-            {
-                running = false;
-                transform.position = points[points.Count - 1];
-                if (onEnd != null) onEnd();
-                return;
-            }
-            transform.position = GetHermiteAtTime(currentTime);
-        }
+        public void StartInterpolation(OnEndCallback endCallback, bool bRotations, eWrapMode mode) { }
 
         public Vector3 GetHermiteAtTime(float timeParam)
         {
             int n = points.Count;
             if (n == 0) return Vector3.zero;
             if (n == 1) return points[0];
-            float start = times[0], end = times[n - 1];
-            timeParam = wrapMode == eWrapMode.LOOP && end > start
-                ? start + Mathf.Repeat(timeParam - start, end - start)
-                : Mathf.Clamp(timeParam, start, end);
+            timeParam = Mathf.Clamp(timeParam, times[0], times[n - 1]);
 
             int i = 0;
             while (i < n - 2 && timeParam >= times[i + 1]) i++;
