@@ -1,5 +1,7 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
+using Facebook.MiniJSON;
 
 public class CreateUserManager : MonoBehaviour
 {
@@ -136,6 +138,37 @@ public class CreateUserManager : MonoBehaviour
         pilotMail = "Invitado";
         panel1.Up();
         panel2.Down();
+    }
+
+    /// <summary>
+    /// The Facebook button: once signed in, the player's names and e-mail go to SetDataText and
+    /// the picture to SetDataTexture.
+    /// </summary>
+    public void SetDataFacebook()
+    {
+        FB.Login("public_profile,email,user_friends", LoginCallback);
+    }
+
+    void LoginCallback(FBResult result)
+    {
+        if (result.Error != null || !FB.IsLoggedIn)
+            return;
+        FB.API("/me?fields=first_name,last_name,email", Facebook.HttpMethod.GET, DataCallback);
+        FB.API("/me/picture?type=square&height=128&width=128", Facebook.HttpMethod.GET, PictureCallback);
+    }
+
+    void DataCallback(FBResult result)
+    {
+        if (result.Error != null)
+            return;
+        Dictionary<string, object> data = (Dictionary<string, object>)Json.Deserialize(result.Text);
+        SetDataText((string)data["first_name"], (string)data["last_name"], (string)data["email"]);
+    }
+
+    void PictureCallback(FBResult result)
+    {
+        if (result.Error == null)
+            SetDataTexture(result.Texture);
     }
 
     public void SetDataText(string name, string surName, string mail)

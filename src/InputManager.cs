@@ -168,10 +168,11 @@ public class InputManager : MonoBehaviour
 			if(GameManager.Player.Consumible5 != -1)GameManager.Player.Consumible5--;
 		}
 		GameManager.SaveUser();
-		// Time scale and audio pause are global and survive loading a scene. They are reset here
-		// so a paused race does not leave the menu frozen.
+		// Time scale, audio pause and the pause flag are global and survive loading a scene. They
+		// are reset here so a paused race does not leave the menu frozen or the next race paused.
 		Time.timeScale = 1;
 		AudioListener.pause = false;
+		InputManager.Input.Pause = false;
 		Application.LoadLevel("3 Menu");
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using Facebook.MiniJSON;
 using SimpleJSON;
@@ -60,8 +61,8 @@ public class MenuManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Online, loads the events and, signed in to Facebook, the friends with their challenge times;
-    /// otherwise both lists stay empty.
+    /// Online, loads the events with their pictures and, signed in to Facebook, the friends with
+    /// their pictures and challenge times; otherwise both lists stay empty.
     /// </summary>
     void Start() {
         GameManager.EventsMultiplayers = new List<EventMultiplayer>();
@@ -74,12 +75,20 @@ public class MenuManager : MonoBehaviour {
                     JSONNode e = node["listaEventos"][i];
                     GameManager.EventsMultiplayers.Add(new EventMultiplayer(e["idEvento"].AsInt, e["premio"], e["imagen"], e["unaVuelta"].AsBool, e["usarIA"].AsBool, e["vueltas"].AsInt,
                         (StageType)e["etapa"].AsInt, (CircuitType)e["circuito"].AsInt, e["costoOro"].AsInt, e["costoCredito"].AsInt, e["habilitado"].AsBool));
+                    StartCoroutine(DescargarImagenEvento(GameManager.EventsMultiplayers[i]));
                 }
             }
         } catch (Exception e) {
             Debug.LogError(e.Message);
         }
         if (FB.IsLoggedIn) FB.API("/me/friends", Facebook.HttpMethod.GET, AmigosCallback);
+    }
+
+    private IEnumerator DescargarImagenEvento(EventMultiplayer evento) {
+        WWW www = new WWW(evento.Image);
+        yield return www;
+        if (www.error == null) StorageManager.SaveEventPicture(evento.IdEvento, www.texture);
+        else Debug.LogError("Error al descargar la imagen del evento " + evento.IdEvento + " - " + www.error);
     }
 
     private void AmigosCallback(FBResult result) {
@@ -89,8 +98,12 @@ public class MenuManager : MonoBehaviour {
         }
         List<string> ids = new List<string>();
         foreach (Dictionary<string, object> amigo in (List<object>)((Dictionary<string, object>)Json.Deserialize(result.Text))["data"]) {
-            GameManager.FacebookFriends.Add(new FacebookFriend((string)amigo["id"], (string)amigo["name"]));
-            ids.Add((string)amigo["id"]);
+            string id = (string)amigo["id"];
+            GameManager.FacebookFriends.Add(new FacebookFriend(id, (string)amigo["name"]));
+            ids.Add(id);
+            FB.API("/" + id + "/picture?type=square&height=128&width=128", Facebook.HttpMethod.GET, foto => {
+                if (string.IsNullOrEmpty(foto.Error)) StorageManager.SaveFriendPicture(id, foto.Texture);
+            });
         }
         try {
             JSONNode node = JSON.Parse(new WebServiceManager().getTimeFriends(string.Join(",", ids.ToArray())));

@@ -74,6 +74,16 @@ public class ShopManager : MonoBehaviour
 		initText();
 	}
 
+	void OnDestroy()
+	{
+		Unibiller.onBillerReady -= this.onBillerReady;
+		Unibiller.onTransactionsRestored -= this.onTransactionsRestored;
+		Unibiller.onPurchaseCancelled -= this.onCancelled;
+		Unibiller.onPurchaseFailed -= this.onFailed;
+		Unibiller.onPurchaseCompleteEvent -= this.onPurchased;
+		Unibiller.onPurchaseDeferred -= this.onDeferred;
+	}
+
 	private void initText() {
 		PurchasableItem[] storeEntries = Unibiller.AllPurchasableItems;
 

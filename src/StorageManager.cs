@@ -416,6 +416,27 @@ public class StorageManager
 	}
 
 	/// <summary>
+	/// Saves the event picture.
+	/// </summary>
+	/// <param name="eventID">Event identifier.</param>
+	/// <param name="texture">Texture.</param>
+	public static void SaveEventPicture(int eventID, Texture2D texture)
+	{
+		settings = new ES2Settings();
+		settings.encrypt = true;
+		settings.encryptionPassword = "<CONFIG_ENCRYPTION_PASSWORD>";
+		try
+		{
+			if (texture != null) {
+				ES2.Delete(folder + "PictureEvent" + eventID.ToString() + ".jpg");
+				ES2.SaveImage(texture, folder + "PictureEvent" + eventID.ToString() + ".jpg");
+			}
+		} catch (Exception ex) {
+			Debug.LogError(ex.Message);
+		}
+	}
+
+	/// <summary>
 	/// Loads the friend picture.
 	/// </summary>
 	/// <returns>The friend picture.</returns>

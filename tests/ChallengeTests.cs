@@ -15,7 +15,7 @@ public class ChallengeTests : GameTest
 
     public ChallengeTests() { FB.Reset(); }
 
-    internal static Server StartServer() { return new Server(ConfigurationSettings.AppSettings["WebServiceManager"]).Start(); }
+    internal static Server StartServer(string packageFolder = null) { return new Server(ConfigurationSettings.AppSettings["WebServiceManager"], packageFolder).Start(); }
 
     static GameObject Row(string name, Transform parent, params string[] texts)
     {
@@ -127,23 +127,38 @@ public class ChallengeTests : GameTest
     }
 
     [Fact]
-    public void MenuLoadsEventsAndFriendsTimesFromTheServer()
+    public void MenuLoadsEventsAndFriendsTimesAndPicturesFromTheServer()
     {
-        using (var server = StartServer())
+        // A 2x2 PNG: red and green on the top row, blue and white below.
+        System.IO.File.WriteAllBytes(System.IO.Path.Combine(saveFolder, "e4.png"), System.Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEklEQVR4nGP4z8DAAMIM/4EAAB/uBfsL2WiLAAAAAElFTkSuQmCC"));
+        using (var server = StartServer(saveFolder))
         {
-            server.Events.Add(new ServerEvent { IdEvento = 4, Premio = "Copa", Imagen = "e4", UnaVuelta = true, Vueltas = 3, Etapa = 2, Circuito = 5, CostoOro = 5, CostoCredito = 100, Habilitado = true });
+            string image = server.Prefix + "packages/e4.png";
+            server.Events.Add(new ServerEvent { IdEvento = 4, Premio = "Copa", Imagen = image, UnaVuelta = true, Vueltas = 3, Etapa = 2, Circuito = 5, CostoOro = 5, CostoCredito = 100, Habilitado = true });
             server.Challenges.Add((2, "f1", 70.5));
             server.Challenges.Add((2, "f2", 65));
             server.Challenges.Add((2, "f9", 10));
             GameManager.IsOnLine = true;
             SignIn("f1", "f2");
+            FB.HostPictures["f1"] = new Texture2D(2, 2);
             Scene(true);
 
             EventMultiplayer e = GameManager.EventsMultiplayers.Single();
-            Assert.Equal(new object[] { 4, "Copa", "e4", true, false, 3, (StageType)2, (CircuitType)5, 5, 100, true },
+            Assert.Equal(new object[] { 4, "Copa", image, true, false, 3, (StageType)2, (CircuitType)5, 5, 100, true },
                 new object[] { e.IdEvento, e.Award, e.Image, e.OneLapTime, e.UseAI, e.Laps, e.Stage, e.Circuit, e.GoldCost, e.CreditCost, e.Enable });
             challenge.ConfigureDesafioFacebook("2");
             Assert.Equal(new[] { "1°\nAmigo f2 " + HudManager.FormatTime(65), "2°\nAmigo f1 " + HudManager.FormatTime(70.5f) }, Rows());
+            Assert.Null(table.FindChild("0").FindChild("Image").GetChild(0).GetComponent<RawImage>().texture);
+            Assert.NotNull(table.FindChild("1").FindChild("Image").GetChild(0).GetComponent<RawImage>().texture);
+
+            // The event's picture, as the event's result panel shows it.
+            Assert.True(Host.RunUntil(() => { System.Threading.Thread.Sleep(1); return StorageManager.LoadEventPicture(4) != null; }, 5));
+            var panel = Add<PanelEventResult>("Resultado");
+            panel.rawImage = Add<RawImage>("Imagen", panel);
+            panel.CreateImage(e);
+            Texture2D shown = (Texture2D)panel.rawImage.texture;
+            Assert.Equal(new[] { Color.blue, Color.white, Color.red, Color.green }, new[] { shown.GetPixel(0, 0), shown.GetPixel(1, 0), shown.GetPixel(0, 1), shown.GetPixel(1, 1) });
         }
     }
 

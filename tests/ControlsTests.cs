@@ -93,6 +93,10 @@ public class ControlsTests : RaceTest
         input.ExitRace();
         StorageManager.LoadUserData();
         Assert.Equal(1, GameManager.Player.Consumible3);
+
+        // Left from the pause panel: the next race's first press pauses.
+        input.OnPauseClick();
+        Assert.Equal(new object[] { true, 0f }, new object[] { input.pausePanel.activeSelf, Time.timeScale });
     }
 
     [Fact]

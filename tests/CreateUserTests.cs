@@ -15,8 +15,10 @@ public class CreateUserTests : GameTest
 
     internal static bool IsDown(Component c) { return c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("PanelDown"); }
 
-    [Fact]
-    public void CreateUser_DressesPicksMovesCameraAndSavesTheLicence()
+    public CreateUserTests() { FB.Reset(); }
+
+    /// <summary>The create-user scene, started.</summary>
+    static CreateUserManager CreateUserScene()
     {
         GameSetup setup = Content.Register();
         // The four bodies the create-user scene dresses at start.
@@ -26,13 +28,20 @@ public class CreateUserTests : GameTest
         CreateUserManager m = Add<CreateUserManager>("CreateUser");
         m.panel1 = NewPanel("Panel1");
         m.panel2 = NewPanel("Panel2");
-        Text bottom = Add<Text>("CenterText");
-        m.panel3BottomBarCenterText = bottom.gameObject;
+        m.panel3BottomBarCenterText = Add<Text>("CenterText").gameObject;
         m.scrollRect = Add<ScrollRect>("Scroll");
         m.carsBodies = m.carsGlasses = m.carsBodiesReflect = m.carsGlassesReflect = Enumerable.Range(0, 4).Select(i => (Renderer)Add<MeshRenderer>("Car" + i)).ToArray();
         m.carsCamera = new GameObject("Camera");
         Host.EndScene();
         Host.Frame();
+        return m;
+    }
+
+    [Fact]
+    public void CreateUser_DressesPicksMovesCameraAndSavesTheLicence()
+    {
+        CreateUserManager m = CreateUserScene();
+        Text bottom = m.panel3BottomBarCenterText.GetComponent<Text>();
 
         Assert.True(IsDown(m.panel1));
         Assert.Same(Skin.FindSkin("tcpm-dodge-5").texture, m.carsBodies[(int)CarType.DODGE].material.mainTexture);
@@ -71,6 +80,26 @@ public class CreateUserTests : GameTest
         m.CrearLicencia();
         StorageManager.LoadUserData();
         Assert.Equal(new[] { "Ana", "Gomez", "ana@example.com", "tc-ford-3" }, new[] { p.Name, p.SurName, p.Email, p.ChasisId });
+    }
+
+    [Fact]
+    public void CreateUser_FacebookSignUpTakesNamesMailAndPicture()
+    {
+        CreateUserManager m = CreateUserScene();
+        m.SetDataFacebook();
+        Assert.True(IsDown(m.panel1));
+
+        FB.HostUserId = "fb7";
+        FB.HostFirstName = "Ana"; FB.HostLastName = "Gomez"; FB.HostEmail = "ana@example.com";
+        FB.HostPictures["fb7"] = new Texture2D(2, 2);
+        FB.HostPictures["fb7"].SetPixels(Enumerable.Repeat(Color.red, 4).ToArray());
+        m.SetDataFacebook();
+        Assert.True(IsDown(m.panel2));
+        m.CrearLicencia();
+        StorageManager.LoadUserData();
+        User p = GameManager.Player;
+        Assert.Equal(new[] { "Ana", "Gomez", "ana@example.com", "fb7" }, new[] { p.Name, p.SurName, p.Email, p.FacebookId });
+        Assert.Equal(Color.red, p.Picture.GetPixel(1, 1));
     }
 
     [Fact]

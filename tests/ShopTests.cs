@@ -8,10 +8,13 @@ using Xunit;
 // J17: the shop (billing stand-in, coupons through the server stand-in).
 public class ShopTests : GameTest
 {
-    static ShopManager Shop()
+    static ShopManager Shop(bool newRun = true)
     {
-        Unibiller.Reset();
-        Content.NewPlayer();
+        if (newRun)
+        {
+            Unibiller.Reset();
+            Content.NewPlayer();
+        }
         var shop = Add<ShopManager>("Shop");
         shop.gameObject.AddComponent<Panel>();
         shop.gameObject.AddComponent<Animator>();
@@ -58,6 +61,17 @@ public class ShopTests : GameTest
         shop.DownShop(topBar.gameObject);
         shop.CloseShop();
         Assert.False(In(topBar, "PanelDown"));
+    }
+
+    [Fact]
+    public void ShopOfAnEarlierMenuNoLongerPays()
+    {
+        Object.Destroy(Shop().gameObject);
+        Host.Frame();
+        Shop(false);
+        Unibiller.CompletePurchaseForTest("cash1");
+        StorageManager.LoadUserData();
+        Assert.Equal(32000, GameManager.Player.Credits);
     }
 
     [Fact]

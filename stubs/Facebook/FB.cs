@@ -1,11 +1,13 @@
 // Stands in for the Facebook SDK's sign-in and sharing (global FB, FBResult, FacebookDelegate;
 // namespace Facebook's HttpMethod). Nothing reaches Facebook: the host (or a test) gives the user
-// id that Login signs in and the friends that API("/me/friends") answers; Feed records the post.
+// that Login signs in and API("/me") answers, the friends that API("/me/friends") answers and the
+// pictures that API("/<id>/picture") answers; Feed records the post.
 // Callbacks run at once, inside the call.
 using System;
 using System.Collections.Generic;
 using Facebook;
 using Facebook.MiniJSON;
+using UnityEngine;
 
 namespace Facebook
 {
@@ -14,17 +16,19 @@ namespace Facebook
 
 public delegate void FacebookDelegate(FBResult result);
 
-/// <summary>What a call answers: Error on failure, else Text (JSON).</summary>
+/// <summary>What a call answers: Error on failure, else Text (JSON) or, for a picture, Texture.</summary>
 public class FBResult
 {
-    public FBResult(string text, string error = null)
+    public FBResult(string text, string error = null, Texture2D texture = null)
     {
         Text = text;
         Error = error;
+        Texture = texture;
     }
 
     public string Error { get; private set; }
     public string Text { get; private set; }
+    public Texture2D Texture { get; private set; }
 }
 
 public static class FB
@@ -39,6 +43,12 @@ public static class FB
 
     /// <summary>Host: the user id that Login signs in. Null or empty: login is cancelled.</summary>
     public static string HostUserId;
+
+    /// <summary>Host: the signed-in user's names and e-mail that API("/me") answers.</summary>
+    public static string HostFirstName, HostLastName, HostEmail;
+
+    /// <summary>Host: each user's picture by id, that API("/<id>/picture") answers.</summary>
+    public static Dictionary<string, Texture2D> HostPictures = new Dictionary<string, Texture2D>();
 
     /// <summary>Host: the friends that API("/me/friends") answers, as (id, name).</summary>
     public static List<(string Id, string Name)> HostFriends = new List<(string Id, string Name)>();
@@ -76,11 +86,12 @@ public static class FB
         userId = null;
     }
 
-    /// <summary>Back to the start: signed out, no host user, no friends, no post.</summary>
+    /// <summary>Back to the start: signed out, no host user, no friends, no pictures, no post.</summary>
     public static void Reset()
     {
         userId = null;
-        HostUserId = null;
+        HostUserId = HostFirstName = HostLastName = HostEmail = null;
+        HostPictures = new Dictionary<string, Texture2D>();
         HostFriends = new List<(string Id, string Name)>();
         LastFeed = null;
         postCount = 0;
@@ -117,7 +128,8 @@ public static class FB
             { "description", linkDescription }, { "link", link }, { "picture", picture } })));
     }
 
-    /// <summary>Graph calls: "/me/friends" ({"data":[{"id":..,"name":..}]}).</summary>
+    /// <summary>Graph calls: "/me" ({"id","first_name","last_name","email"}), "/me/friends"
+    /// ({"data":[{"id":..,"name":..}]}) and "/<id or me>/picture" (Texture).</summary>
     public static void API(string query, HttpMethod method, FacebookDelegate callback = null, Dictionary<string, string> formData = null)
     {
         if (!IsLoggedIn)
@@ -133,6 +145,20 @@ public static class FB
             foreach (var friend in HostFriends)
                 data.Add(new Dictionary<string, object> { { "id", friend.Id }, { "name", friend.Name } });
             Answer(callback, new FBResult(Json.Serialize(new Dictionary<string, object> { { "data", data } })));
+        }
+        else if (method == HttpMethod.GET && string.Equals(path, "/me", StringComparison.OrdinalIgnoreCase))
+        {
+            Answer(callback, new FBResult(Json.Serialize(new Dictionary<string, object> {
+                { "id", userId }, { "first_name", HostFirstName }, { "last_name", HostLastName }, { "email", HostEmail } })));
+        }
+        else if (method == HttpMethod.GET && path.EndsWith("/picture", StringComparison.OrdinalIgnoreCase))
+        {
+            string id = path.Substring(1, path.Length - "/picture".Length - 1);
+            Texture2D picture;
+            if (HostPictures.TryGetValue(id == "me" ? userId : id, out picture))
+                Answer(callback, new FBResult(string.Empty, null, picture));
+            else
+                Answer(callback, new FBResult(null, "No picture for " + id));
         }
         else
         {

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's services and plain components: Time, PlayerPrefs (in memory),
-// Application (scene requests recorded for the host), Resources, WWW (real HTTP), Debug, Input (values
-// the host sets), Screen, audio, physics with no world (no hit), camera, GUI that draws nothing,
-// textures, materials, meshes, lightmaps and the Animator. Nothing is rendered or played.
+// Application (scene requests recorded for the host), Resources, WWW (real HTTP, images decoded by
+// StbImageSharp), Debug, Input (values the host sets), Screen, audio, physics with no world (no
+// hit), camera, GUI that draws nothing, textures, materials, meshes, lightmaps and the Animator.
+// Nothing is rendered or played.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -133,6 +134,25 @@ namespace UnityEngine
         public string error { get { return finished ? failure : null; } }
         public byte[] bytes { get { return finished ? data ?? new byte[0] : new byte[0]; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+        /// <summary>The downloaded PNG or JPG as a texture (rows bottom-up, as Unity keeps them); null when it is no image.</summary>
+        public Texture2D texture
+        {
+            get
+            {
+                StbImageSharp.ImageResult image;
+                try { image = StbImageSharp.ImageResult.FromMemory(bytes, StbImageSharp.ColorComponents.RedGreenBlueAlpha); }
+                catch (Exception) { return null; }
+                Color[] pixels = new Color[image.Width * image.Height];
+                for (int i = 0; i < pixels.Length; i++)
+                {
+                    int at = ((image.Height - 1 - i / image.Width) * image.Width + i % image.Width) * 4;
+                    pixels[i] = new Color(image.Data[at] / 255f, image.Data[at + 1] / 255f, image.Data[at + 2] / 255f, image.Data[at + 3] / 255f);
+                }
+                Texture2D result = new Texture2D(image.Width, image.Height);
+                result.SetPixels(pixels);
+                return result;
+            }
+        }
         public void Dispose() { }
     }
 
