@@ -145,6 +145,8 @@ public class BoxManager : MonoBehaviour {
             // In a normal race the equipped body must be in the level's category, otherwise the
             // body slot stays not ready.
             Level currenLevel = Level.FindLevel(PlayerPrefs.GetString("Level"));
+            // A level that is not found leaves the body slot not ready.
+            if (currenLevel == null) return;
             if (Skin.FindSkin(GameManager.Player.ChasisId).category == currenLevel.category)
             {
                 alertbuttons[5].sprite = spritePositive;

@@ -27,6 +27,7 @@ public class CarSelectionManager : MonoBehaviour {
     #region Variables privadas
     CategoryType categoryType;
     CarType activeType;
+    Coroutine cameraMove;
     Skin skinSelected;
     #endregion
 
@@ -111,12 +112,11 @@ public class CarSelectionManager : MonoBehaviour {
             activeType = CarType.TORINO;
         }
 
-        // Stopping by name does not stop a coroutine started with an IEnumerator, so earlier moves
-        // can keep running alongside the new one.
-        StopCoroutine("GoToPosition");
+        // The earlier move is stopped, so only the new one drives the camera.
+        if (cameraMove != null) StopCoroutine(cameraMove);
         // Cameras sit 10 units apart along x per car type, e.g. type 2 moves to x = -20 over 1
         // second.
-        StartCoroutine(GoToPosition(-((int)activeType * 10), 1));
+        cameraMove = StartCoroutine(GoToPosition(-((int)activeType * 10), 1));
     }
 
     public void Select() {

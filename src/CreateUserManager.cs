@@ -17,6 +17,7 @@ public class CreateUserManager : MonoBehaviour
     public Renderer[] carsGlassesReflect;
     public GameObject carsCamera;
     CarType activeType;
+    Coroutine cameraMove;
     Skin skinSelected = null;
     bool bottomBarIsEnable;
     #endregion
@@ -105,10 +106,10 @@ public class CreateUserManager : MonoBehaviour
         else
             activeType = CarType.TORINO;
 
-        StopCoroutine("GoToPosition");
+        if (cameraMove != null) StopCoroutine(cameraMove);
         // Camera x is -10 times the car type's value, reached in one second. For example, a type
         // of value 2 ends at x = -20.
-        StartCoroutine(GoToPosition(-((int)activeType * 10), 1));
+        cameraMove = StartCoroutine(GoToPosition(-((int)activeType * 10), 1));
     }
 
     /// <summary>

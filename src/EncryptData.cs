@@ -23,8 +23,8 @@ public class EncryptData : MonoBehaviour {
 		
 		foreach (FileInfo file in circuitList) {
 		
-			string newName = encriptedPath + file.Name.Substring(0,file.Name.IndexOf(".")) + ".dat";
-			string realName = file.Name.Substring(0,file.Name.IndexOf(".")) + ".dat";
+			string newName = encriptedPath + Path.GetFileNameWithoutExtension(file.Name) + ".dat";
+			string realName = Path.GetFileNameWithoutExtension(file.Name) + ".dat";
 			string encriptation =  EncryptManager.EncryptFile(file.FullName, newName);
 			textCSV = textCSV + realName + "," + encriptation + "\n";
 		}
@@ -35,8 +35,8 @@ public class EncryptData : MonoBehaviour {
 		
 		foreach (FileInfo file in scenesList) {
 			
-			string newName = encriptedPath + file.Name.Substring(0,file.Name.IndexOf(".")) + ".dat";
-			string realName = file.Name.Substring(0,file.Name.IndexOf(".")) + ".dat";
+			string newName = encriptedPath + Path.GetFileNameWithoutExtension(file.Name) + ".dat";
+			string realName = Path.GetFileNameWithoutExtension(file.Name) + ".dat";
 			string encriptation =  EncryptManager.EncryptFile(file.FullName, newName);
 			textCSV = textCSV + realName + "," + encriptation + "\n";
 		}
@@ -48,8 +48,8 @@ public class EncryptData : MonoBehaviour {
 		
 		foreach (FileInfo file in texturesList) {
 			
-			string newName = encriptedPath + file.Name.Substring(0,file.Name.IndexOf(".")) + ".dat";
-			string realName = file.Name.Substring(0,file.Name.IndexOf(".")) + ".dat";
+			string newName = encriptedPath + Path.GetFileNameWithoutExtension(file.Name) + ".dat";
+			string realName = Path.GetFileNameWithoutExtension(file.Name) + ".dat";
 			string encriptation =  EncryptManager.EncryptFile(file.FullName, newName);
 			textCSV = textCSV + realName + "," + encriptation + "\n";
 		}

@@ -131,15 +131,16 @@ public class LoadingManager : MonoBehaviour {
                 slider.fillAmount = actualPackage.GetProgress();
 
                 // A failed package also counts as done, so one error does not stall the queue. All
-                // files are marked downloaded when the counter reaches the total.
-                if(actualPackage.GetProgress() == 1 || actualPackage.Error)
+                // files are marked downloaded when the counter reaches the total and none failed.
+                if(actualPackage.FinishToSave())
                 {
                     actualPackage = null;
                     actualFile++;
 
                     if(actualFile == totalFiles)
                     {
-                        StorageManager.SetAllFilesDownload();
+                        if (!finalPackages.Exists(p => p.Error))
+                            StorageManager.SetAllFilesDownload();
                         StartCoroutine(NextLevel());
                     }
                 }

@@ -3,6 +3,7 @@ using UnityEngine;
 public class Panel : MonoBehaviour {
     
 	public void Down() {
+        CancelInvoke("DesActive");
         gameObject.SetActive(true);
         GetComponent<Animator>().SetTrigger("down");
     }

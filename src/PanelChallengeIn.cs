@@ -28,7 +28,7 @@ public class PanelChallengeIn : MonoBehaviour
     /// </summary>
     public void UpdateData()
     {
-        if (PlayerPrefs.GetString("Level") == null)
+        if (string.IsNullOrEmpty(PlayerPrefs.GetString("Level")))
             return;
 
         Level level = Level.FindLevel(PlayerPrefs.GetString("Level"));

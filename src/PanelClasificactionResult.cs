@@ -68,6 +68,7 @@ public class PanelClasificactionResult : MonoBehaviour {
 		}
 		if (levelInfo.BestTime==0) {
 			levelInfo.BestTime=bestTime;
+			levelInfo.UserBestTime=GameManager.Player.Name+" "+GameManager.Player.SurName;
 			isNewRecord=true;
 		}
 		else if (bestTime<levelInfo.BestTime) {

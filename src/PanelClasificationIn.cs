@@ -28,7 +28,7 @@ public class PanelClasificationIn : MonoBehaviour {
 	
 	public void UpdateData() {
 
-		if (PlayerPrefs.GetString("Level")==null) return;
+		if (string.IsNullOrEmpty(PlayerPrefs.GetString("Level"))) return;
 
 		Level level=Level.FindLevel(PlayerPrefs.GetString("Level"));
 		LevelInfo levelInfo=GameManager.Player.GetLevelInfo(level.id);

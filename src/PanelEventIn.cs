@@ -29,7 +29,7 @@ public class PanelEventIn : MonoBehaviour {
 
 	public void UpdateData() {
 		
-		if (PlayerPrefs.GetString("Level")==null) return;
+		if (string.IsNullOrEmpty(PlayerPrefs.GetString("Level"))) return;
 
 		// int.Parse throws if the stored value isn't an integer, and the index has to lie within
 		// EventsMultiplayers.

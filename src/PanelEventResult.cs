@@ -12,7 +12,7 @@ using Facebook;
 public class PanelEventResult : MonoBehaviour {
 
 	private bool dialogOpen;
-	private bool isReturnValue=false;
+	private volatile bool isReturnValue=false;
 	private string returnValue;
 	private EventMultiplayer eventMultiplayer;
 	public GameObject leftTab;

@@ -69,6 +69,7 @@ public class PanelFinalResult : MonoBehaviour {
 		}
 		if (levelInfo.BestTime==0) {
 			levelInfo.BestTime=bestTime;
+			levelInfo.UserBestTime=GameManager.Player.Name+" "+GameManager.Player.SurName;
 			isNewRecord=true;
 		}
 		else if (bestTime<levelInfo.BestTime) {

@@ -147,11 +147,12 @@ public class PanelSerieResult : MonoBehaviour
             }
         }
 
-        // The track record works like the personal one, but the record holder's name is stored, as
-        // "Name SurName", only when an earlier record is beaten, not when the first one is set.
+        // The track record works like the personal one, and the record holder's name is stored as
+        // "Name SurName".
         if (levelInfo.BestTime == 0)
         {
             levelInfo.BestTime = fastestLap;
+            levelInfo.UserBestTime = GameManager.Player.Name + " " + GameManager.Player.SurName;
             isBestFaster = true;
         }
         else

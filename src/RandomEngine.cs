@@ -12,10 +12,8 @@ public class RandomEngine : MonoBehaviour {
 
 		RacingGameKit.RGKCar.RGKCar_Setup csetup = this.GetComponent<RacingGameKit.RGKCar.RGKCar_Setup>();
 
-		// The band size comes from the current PowerKwRange, which is then replaced by the new
-		// engine power, so a second call uses a different band size.
-		PowerKwRange = csetup.EngineData.EngineMaxPowerKw - Random.Range(power * i, power * i + power);
+		float enginePower = csetup.EngineData.EngineMaxPowerKw - Random.Range(power * i, power * i + power);
 
-		csetup.EngineData.EngineMaxPowerKw = PowerKwRange;
+		csetup.EngineData.EngineMaxPowerKw = enginePower;
 	}
 }

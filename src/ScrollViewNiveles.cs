@@ -25,7 +25,7 @@ public class ScrollViewNiveles : MonoBehaviour
 		{
 			SetContent(contents[3]);
 			Vector2 pos = contents[3].GetComponent<RectTransform> ().anchoredPosition;
-			pos.x = -((GameManager.Player.FinishedLevels- 1) * 350);
+			pos.x = -(GameManager.Player.FinishedLevels * 350);
 			contents[3].GetComponent<RectTransform> ().anchoredPosition = pos;
 
 			LockToggle (toggles [2]);

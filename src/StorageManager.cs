@@ -164,6 +164,9 @@ public class StorageManager
 	public static bool Exists(string name)
 	{
 		// Matches by substring, so a name like "1" is true for any file whose name contains "1".
+		if (!ES2.Exists(folder)) {
+			return false;
+		}
 		string[] files = ES2.GetFiles(folder);
 
 		foreach (string file in files) {

@@ -138,6 +138,11 @@ public class GarageTests : GameTest
         Assert.Equal("-", box.alertLabels[5].text);
         Assert.Equal(new[] { 1 }, Open(box, clicks));
 
+        // A level the content does not hold: the body slot stays not ready.
+        PlayerPrefs.SetString("Level", "999");
+        box.UpdateBox();
+        Assert.False(Ready(box));
+
         PlayerPrefs.SetInt("Desafio", 3);
         PlayerPrefs.SetString("Level", "3");
         box.UpdateBox();

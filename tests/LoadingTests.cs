@@ -16,7 +16,7 @@ public class LoadingTests : GameTest
     static Server StartServer(string packages) { return new Server(new WebServiceManager().Url, packages).Start(); }
 
     /// <summary>The "1 Loading" scene as it is held (see example/); the texts it shows until it asks for a scene or drops the error panel.</summary>
-    List<string> RunLoading()
+    List<string> RunLoading(System.Action everyFrame = null)
     {
         Host.Reset(saveFolder);
         Host.LoadScene("1 Loading");
@@ -36,6 +36,7 @@ public class LoadingTests : GameTest
         Assert.True(Host.RunUntil(() =>
         {
             Thread.Sleep(1);
+            everyFrame?.Invoke();
             if (shown.LastOrDefault() != loading.mainText.text) shown.Add(loading.mainText.text);
             return Host.RequestedScene != null || panel.activeSelf;
         }, 60));
@@ -102,6 +103,15 @@ public class LoadingTests : GameTest
                 Assert.Equal("1 Loading", Host.RequestedScene);
                 Assert.True(Host.QuitRequested);
             }
+
+            // A file listed and then gone from the server: the files are not all downloaded.
+            string autos = Path.Combine(saveFolder, "autos.dat");
+            File.WriteAllText(autos, "autos");
+            server.Down = false;
+            server.Code = 0;
+            RunLoading(() => { if (loading.mainText.text == "DESCARGANDO ARCHIVOS") File.Delete(autos); });
+            Assert.Equal("2 Create User", Host.RequestedScene);
+            Assert.False(StorageManager.IsAllFilesDownload());
 
             StorageManager.SetAllFilesDownload();
             foreach (bool down in new[] { true, false })

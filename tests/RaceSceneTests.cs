@@ -109,7 +109,7 @@ public class RaceSceneTests : RaceTest
 {
     T Panel<T>(string level) where T : MonoBehaviour
     {
-        PlayerPrefs.SetString("Level", level);
+        if (level != null) PlayerPrefs.SetString("Level", level);
         T panel = Wired<T>(typeof(T).Name, false);
         GoToRaceManager go = Wired<GoToRaceManager>("GoToRace");
         typeof(GoToRaceManager).GetField("p" + typeof(T).Name.Substring(1)).SetValue(go, panel.gameObject);
@@ -130,6 +130,9 @@ public class RaceSceneTests : RaceTest
         GameManager.EventsMultiplayers = new List<EventMultiplayer> {
             new EventMultiplayer(9, "1000", "e.png", true, false, 1, StageType.JUNIN, CircuitType.JUNIN__1, 2, 500, true) };
         GameManager.SaveUser();
+
+        // No level stored yet, as on the first launch: the panel opens without filling in.
+        Assert.Equal("", Panel<PanelChallengeIn>(null).text1DetallePanelLeft.text);
 
         PlayerPrefs.SetInt("Desafio", -1);
         PanelClasificationIn level = Panel<PanelClasificationIn>("8");

@@ -126,6 +126,7 @@ public class ResultsTests : GameTest
             StorageManager.LoadUserData();
             Assert.Equal(62f, GameManager.Player.GetLevelInfo(5).MyBestTime);
             Assert.Equal(62f, GameManager.Player.GetLevelInfo(5).BestTime);
+            Assert.Equal("Juan Perez", GameManager.Player.GetLevelInfo(5).UserBestTime);
 
             // heats: qualifying places 1-4-7-10, 2-5-8-11, 3-6-9-12
             List<RaceResult> q = GameManager.ClasificationResults;

@@ -196,9 +196,11 @@ namespace UnityEngine
         {
             foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName)) c.done = true;
         }
+        public void StopCoroutine(Coroutine routine) { routine.done = true; }
 
         public void Invoke(string methodName, float time) { invocations.Add(new Scene.Invocation { method = methodName, at = Time.time + time, repeat = -1 }); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { invocations.Add(new Scene.Invocation { method = methodName, at = Time.time + time, repeat = repeatRate }); }
+        public void CancelInvoke(string methodName) { invocations.RemoveAll(i => i.method == methodName); }
 
     }
 

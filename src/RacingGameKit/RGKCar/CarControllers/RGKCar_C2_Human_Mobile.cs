@@ -32,7 +32,7 @@ namespace RacingGameKit.RGKCar.CarControllers
 	public override void Start()
     {
 			GameObject raceManager = GameObject.Find("_RaceManager");
-			RaceManager = (Race_Manager)raceManager.GetComponent(typeof( Race_Manager));
+			if (raceManager != null) RaceManager = (Race_Manager)raceManager.GetComponent(typeof( Race_Manager));
 			
 			if (RaceManager != null)
 			{
