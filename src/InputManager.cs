@@ -158,8 +158,8 @@ public class InputManager : MonoBehaviour
 	{
 		// A "Desafio" value of -2 skips the consumable countdown. A consumable holding -1 is never
 		// decremented.
-		int num = PlayerPrefs.GetInt ("Desafio");
-		if(num != -2)
+		int desafio = PlayerPrefs.GetInt ("Desafio");
+		if(desafio != -2)
 		{
 			if(GameManager.Player.Consumible1 != -1)GameManager.Player.Consumible1--;
 			if(GameManager.Player.Consumible2 != -1)GameManager.Player.Consumible2--;

@@ -160,23 +160,23 @@ public class PanelChallengeResult : MonoBehaviour
 
 		// Fills at most six rows. Each of the three arrays needs as many slots as the smaller of
 		// six and the list size.
-		int i2 = 0;
+		int indice = 0;
 		foreach (ChallengeResult item in GameManager.ChallengeResults)
 		{
-			textNombreAmigos[i2].text = (i2 + 1).ToString() + "°\n" +  item.Name;
-			textTiempoAmigos[i2].text = HudManager.FormatTime(item.Time);
+			textNombreAmigos[indice].text = (indice + 1).ToString() + "°\n" +  item.Name;
+			textTiempoAmigos[indice].text = HudManager.FormatTime(item.Time);
 			
 			if (item.Picture != null)
 			{
 				Texture2D newTex = new Texture2D(item.Picture.width, item.Picture.height, TextureFormat.RGB24, false);
 				newTex.SetPixels(item.Picture.GetPixels());
 				newTex.Apply();
-				imagesAmigos[i2].texture = newTex;
-				imagesAmigos[i2].color = Color.white;
+				imagesAmigos[indice].texture = newTex;
+				imagesAmigos[indice].color = Color.white;
 			}
 
-			i2++;
-			if (i2 == 6)
+			indice++;
+			if (indice == 6)
 				break;
 		}
 

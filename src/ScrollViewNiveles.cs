@@ -121,7 +121,7 @@ public class ScrollViewNiveles : MonoBehaviour
 		
 		dialogOpen = true;
 		string logText = "LOGRE COMPLETAR TODOS LOS NIVELES DEL JUEGO";
-		Dictionary<string, string[]> challenge = null;
+		Dictionary<string, string[]> feedParams = null;
 		FB.Feed (
 			toId: FeedToId,
 			link: FeedLink,
@@ -133,7 +133,7 @@ public class ScrollViewNiveles : MonoBehaviour
 			actionName: FeedActionName,
 			actionLink: FeedActionLink,
 			reference: FeedReference,
-			properties: challenge,
+			properties: feedParams,
 			callback: Callback );
 	}
 	

@@ -24,12 +24,12 @@ public class SetStartWaypoint : MonoBehaviour {
 		var countName = 1;
 		// With five waypoints and start "03", waypoints 3..5 become 01..03 and then 1..2 become
 		// 04..05.
-		var swi = int.Parse(startWaypoint.name) - 1;
-		for(int i = swi ; i < wayPointChilds.Count; i ++){
+		var startIndex = int.Parse(startWaypoint.name) - 1;
+		for(int i = startIndex ; i < wayPointChilds.Count; i ++){
 			wayPointChilds[i].name = (countName).ToString ("00");
 			countName ++;
 		}
-		for(int i = 0 ; i < swi; i ++){
+		for(int i = 0 ; i < startIndex; i ++){
 			wayPointChilds[i].name = (countName).ToString ("00");
 			countName ++;
 		}

@@ -205,13 +205,13 @@ public class ShopManager : MonoBehaviour
 	
 	public void ProcesarCodigoResponse(string response)
 	{
-		var myObject1 = JSONNode.Parse(response);
-		int codigoRespuesta = int.Parse (myObject1 ["codigoRespuesta"]);	
-		Debug.Log (myObject1);	
+		var node = JSONNode.Parse(response);
+		int codigoRespuesta = int.Parse (node ["codigoRespuesta"]);	
+		Debug.Log (node);	
 		if (codigoRespuesta == 0) 
 		{
-			int cantidadCash = int.Parse (myObject1 ["cantidadCash"]);	
-			int cantidadGold = int.Parse (myObject1 ["cantidadGold"]);	
+			int cantidadCash = int.Parse (node ["cantidadCash"]);	
+			int cantidadGold = int.Parse (node ["cantidadGold"]);	
 			GameManager.Player.Credits += cantidadCash;
 			GameManager.Player.Gold += cantidadGold;
 			GameManager.SaveUser ();
