@@ -49,12 +49,12 @@ public class CreateUserManager : MonoBehaviour
     public void SetScrollRectImage(GameObject rectTransform)
     {
         scrollRect.content = rectTransform.GetComponent<RectTransform>();
-        Component[] comp = rectTransform.GetComponentsInChildren<UnityEngine.UI.Toggle>();
-        foreach(Component com in comp)
+        UnityEngine.UI.Toggle[] comp = rectTransform.GetComponentsInChildren<UnityEngine.UI.Toggle>();
+        foreach(UnityEngine.UI.Toggle com in comp)
         {
-            if(((UnityEngine.UI.Toggle)com).isOn)
+            if(com.isOn)
             {
-                Skin skin = Skin.FindSkin(((UnityEngine.UI.Toggle)com).gameObject.name);
+                Skin skin = Skin.FindSkin(com.gameObject.name);
                 panel3BottomBarCenterText.GetComponent<UnityEngine.UI.Text>().text = skin.carType.ToString() + " - " + skin.pilotNumber + " - " + skin.pilotName;
                 skinSelected = skin;
             }

@@ -122,7 +122,7 @@ public class LoadingManager : MonoBehaviour {
                 if (actualFile != totalFiles)
                 {
                     actualPackage = finalPackages[actualFile];
-                    mainText.text = "DESCARGANDO ARCHIVO " + ((actualFile + 1)).ToString() + "/" + (totalFiles).ToString();
+                    mainText.text = "DESCARGANDO ARCHIVO " + (actualFile + 1).ToString() + "/" + totalFiles.ToString();
                     StartCoroutine(actualPackage.Donwload());
                 }
             }

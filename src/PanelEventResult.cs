@@ -141,8 +141,7 @@ public class PanelEventResult : MonoBehaviour {
 		}
 		
 		dialogOpen = true;
-		string FeedCaption=string.Empty;
-		FeedCaption="PARTICIPE EN ESTE EVENTO";
+		string FeedCaption="PARTICIPE EN ESTE EVENTO";
 		
 		Dictionary<string,string[]> feedParams = null;
 		

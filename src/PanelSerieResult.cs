@@ -181,7 +181,7 @@ public class PanelSerieResult : MonoBehaviour
             if (GameManager.IsOnLine)
             {
                 WebServiceManager ws = new WebServiceManager();
-                ws.setRecordAsync(raceManager.GetLevel().id, true, GameManager.Player.Id, true, (double)fastestLap, true);
+                ws.setRecordAsync(raceManager.GetLevel().id, true, GameManager.Player.Id, true, fastestLap, true);
             }
         }
 

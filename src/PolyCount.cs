@@ -9,7 +9,7 @@ public class PolyCount : MonoBehaviour {
 	
 	void Start (){
 		int tris = 0;
-		MeshFilter[] all = (MeshFilter[])GetComponentsInChildren<MeshFilter>();
+		MeshFilter[] all = GetComponentsInChildren<MeshFilter>();
 		
 		
 		foreach(MeshFilter MF in all){

@@ -31,7 +31,6 @@ public class RacingRadioManager : MonoBehaviour
     private bool isReady = false;
 
     private Transform[] transforms;
-    static Comparison<Transform> hl;
 
     /// <summary>
     /// Builds the marker strip once: places items along the closed spline through the waypoints,
@@ -88,9 +87,7 @@ public class RacingRadioManager : MonoBehaviour
             transforms.Remove(WaypointContainer.gameObject.transform);
             // Waypoint names must be integers, since Convert.ToInt32 throws on anything else.
             // Numeric order puts 10 after 9 rather than after 1.
-            hl = (x, y) => { return Convert.ToInt32(x.name).CompareTo(Convert.ToInt32(y.name)); };
-
-            transforms.Sort(hl);
+            transforms.Sort((x, y) => { return Convert.ToInt32(x.name).CompareTo(Convert.ToInt32(y.name)); });
 
             return transforms.ToArray();
         }
@@ -242,7 +239,7 @@ public class RacingRadioManager : MonoBehaviour
             if (Vector3.Distance(waypoints[i].position, position) < minDistance)
             {
                 minDistance = Vector3.Distance(waypoints[i].position, position);
-                finalPoint = int.Parse(waypoints[i].name.ToString()); 
+                finalPoint = int.Parse(waypoints[i].name); 
             }
         }
         finalPoint = finalPoint + 1;

@@ -26,14 +26,12 @@ public class SetStartWaypoint : MonoBehaviour {
 		// 04..05.
 		var startIndex = int.Parse(startWaypoint.name) - 1;
 		for(int i = startIndex ; i < wayPointChilds.Count; i ++){
-			wayPointChilds[i].name = (countName).ToString ("00");
+			wayPointChilds[i].name = countName.ToString ("00");
 			countName ++;
 		}
 		for(int i = 0 ; i < startIndex; i ++){
-			wayPointChilds[i].name = (countName).ToString ("00");
+			wayPointChilds[i].name = countName.ToString ("00");
 			countName ++;
 		}
 	}
-
-	private static System.Comparison<Transform> gw;
 }

@@ -183,7 +183,7 @@ public class ShopManager : MonoBehaviour
 			{
 				WebServiceManager webService = new WebServiceManager();
 				webService.useCouponCompleted += new useCouponCompletedEventHandler(useCuponCompleted);
-				webService.useCouponAsync((long)GameManager.Player.Id , true, codigoS);
+				webService.useCouponAsync(GameManager.Player.Id , true, codigoS);
 			}
 			else
 			{ 

@@ -204,7 +204,7 @@ public class User{
 	/// is never resized here.
 	/// </summary>
 	public void UpdateLevelInfo(LevelInfo levelInfo){
-		LevelsInfo [(levelInfo.LevelId - 1)] = levelInfo;
+		LevelsInfo [levelInfo.LevelId - 1] = levelInfo;
 	}
 
 }
