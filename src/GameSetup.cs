@@ -8,10 +8,10 @@ public class GameSetup : MonoBehaviour {
     public Sprite[] circuitSprites;
 
     /// <summary>
-    /// A timeout of -1 keeps the screen awake for the whole session.
+    /// NeverSleep keeps the screen awake for the whole session.
     /// </summary>
     void Awake() {
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         // Content is registered only on the first load, so reloading this scene keeps the arrays
         // already held by GameManager.
         if (GameManager.Levels == null) {

@@ -63,9 +63,9 @@ public class LoadingManager : MonoBehaviour {
     void ConexionVerificada(string response) {
         JSONNode node = JSON.Parse(response);
 
-        // A "codigoRespuesta" of 0 means the server is up. Any other code leads to the same
+        // A "codigoRespuesta" of OK means the server is up. Any other code leads to the same
         // offline handling as Start's catch.
-        if (int.Parse(node["codigoRespuesta"]) == 0) {
+        if ((ServerResponseCode)int.Parse(node["codigoRespuesta"]) == ServerResponseCode.OK) {
             GameManager.IsOnLine = true;
             WebServiceManager webService = new WebServiceManager();
             webService.getFilesToDownloadCompleted += new getFilesToDownloadCompletedEventHandler(getFilesToDownloadCompleted);

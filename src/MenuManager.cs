@@ -70,7 +70,7 @@ public class MenuManager : MonoBehaviour {
         if (!GameManager.IsOnLine) return;
         try {
             JSONNode node = JSON.Parse(new WebServiceManager().getEvents());
-            if (int.Parse(node["codigoRespuesta"]) == 0) {
+            if ((ServerResponseCode)int.Parse(node["codigoRespuesta"]) == ServerResponseCode.OK) {
                 for (int i = 0; i < node["listaEventos"].Count; i++) {
                     JSONNode e = node["listaEventos"][i];
                     GameManager.EventsMultiplayers.Add(new EventMultiplayer(e["idEvento"].AsInt, e["premio"], e["imagen"], e["unaVuelta"].AsBool, e["usarIA"].AsBool, e["vueltas"].AsInt,

@@ -206,9 +206,9 @@ public class ShopManager : MonoBehaviour
 	public void ProcesarCodigoResponse(string response)
 	{
 		var node = JSONNode.Parse(response);
-		int codigoRespuesta = int.Parse (node ["codigoRespuesta"]);	
+		ServerResponseCode codigoRespuesta = (ServerResponseCode)int.Parse (node ["codigoRespuesta"]);	
 		Debug.Log (node);	
-		if (codigoRespuesta == 0) 
+		if (codigoRespuesta == ServerResponseCode.OK) 
 		{
 			int cantidadCash = int.Parse (node ["cantidadCash"]);	
 			int cantidadGold = int.Parse (node ["cantidadGold"]);	
@@ -216,19 +216,19 @@ public class ShopManager : MonoBehaviour
 			GameManager.Player.Gold += cantidadGold;
 			GameManager.SaveUser ();
 			codeText.text = "CODIGO ACEPTADO";
-		} else if (codigoRespuesta == 6) 
+		} else if (codigoRespuesta == ServerResponseCode.COUPON_NOT_AVAILABLE) 
 		{
 			codeText.text = "CUPON NO DISPONIBLE";
 		} 
-		else if (codigoRespuesta == 5) 
+		else if (codigoRespuesta == ServerResponseCode.COUPON_NOT_ENABLE) 
 		{
 			codeText.text = "CUPON NO HABILITADO";
 		} 
-		else if (codigoRespuesta == 4) 
+		else if (codigoRespuesta == ServerResponseCode.COUPON_NOT_FOUND) 
 		{
 			codeText.text = "CUPON NO ENCONTRADO";
 		} 
-		else if (codigoRespuesta == 3) 
+		else if (codigoRespuesta == ServerResponseCode.COUPON_USED) 
 		{
 			codeText.text = "CUPON YA USADO";
 		} 
