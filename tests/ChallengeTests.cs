@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J18 challenge screen, J19 rival picker, J21 the menu's loading of events and friends' times.
+// The challenge screen, the rival picker and the menu's loading of events and friends' times.
 public class ChallengeTests : GameTest
 {
     ChallengeManager challenge;

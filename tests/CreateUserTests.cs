@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J10 create user, J11 top bar, J12 settings window.</summary>
+/// <summary>Create user, top bar, settings window.</summary>
 public class CreateUserTests : GameTest
 {
     /// <summary>A panel as the scenes hold one: an Animator and Panel.</summary>

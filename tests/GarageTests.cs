@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J15 car selection, J16 garage box, J22 garage previews.</summary>
+/// <summary>Car selection, garage box, garage previews.</summary>
 public class GarageTests : GameTest
 {
     internal static CarSelectionManager NewCarSelection()

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J13 level lists, J14 body browser, J20 bottom bar, J21 menu choices, J23 content.</summary>
+/// <summary>Level lists, body browser, bottom bar, menu choices, content.</summary>
 public class MenuTests : GameTest
 {
     static string Text(Transform t, string path) { return t.Find(path).GetComponent<Text>().text; }

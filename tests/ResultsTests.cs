@@ -8,7 +8,7 @@ using RacingGameKit;
 using UnityEngine;
 using Xunit;
 
-// J30-J34: a 12-car race in "4 Race" whose laps and standings the test sets; RaceManager fills the result panels.
+// A 12-car race in "4 Race" whose laps and standings the test sets; RaceManager fills the result panels.
 public class ResultsTests : GameTest
 {
     RaceManager rm;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J17: the shop (billing stand-in, coupons through the server stand-in).
+// The shop (billing stand-in, coupons through the server stand-in).
 public class ShopTests : GameTest
 {
     static ShopManager Shop(bool newRun = true)

@@ -7,7 +7,7 @@ using GameServer;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// J9: each WebServiceManager operation, direct and Async, answered by the server stand-in at tests/App.config's address.
+// Each WebServiceManager operation, direct and Async, answered by the server stand-in at tests/App.config's address.
 public class WebServiceTests
 {
     static Server StartServer() { return new Server(ConfigurationSettings.AppSettings["WebServiceManager"]).Start(); }
