@@ -12,8 +12,6 @@ public class RandomEngine : MonoBehaviour {
 
 		RacingGameKit.RGKCar.RGKCar_Setup csetup = this.GetComponent<RacingGameKit.RGKCar.RGKCar_Setup>();
 
-		float enginePower = csetup.EngineData.EngineMaxPowerKw - Random.Range(power * i, power * i + power);
-
-		csetup.EngineData.EngineMaxPowerKw = enginePower;
+		csetup.EngineData.EngineMaxPowerKw -= Random.Range(power * i, power * i + power);
 	}
 }
